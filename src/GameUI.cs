@@ -91,7 +91,7 @@ public class GameUI : MonoBehaviour {
 		public void DisableGravity ()
 	{
 		GetComponent<Jump>().enabled = false;
-		GetComponent<FPTController>().gravity = 0;
+		GetComponent<PlayerMovment>().gravity = 0;
 		gravitydisabled = true;
 	}
 		/// <summary>

@@ -39,6 +39,9 @@ public class Jump : MonoBehaviour
 		if (GetComponent<CharacterController>().isGrounded && jump_pressed) {
 			moveDirection.y = jumpSpeed;
 			jump_pressed = false;
+		} else if (GetComponent<CharacterController>().isGrounded) {
+			// Standing stops the fall, so it does not build up and swallow the next jump.
+			moveDirection.y = 0;
 		}
 		moveDirection.y -= gravity * Time.deltaTime;
 		GetComponent<CharacterController>().Move(moveDirection * Time.deltaTime);
