@@ -211,7 +211,7 @@ public static class Host
 			g.upgrades[i].tag = "Upgrades";
 		}
 		script.minepanel = Make("MinePanel", canvas).transform;
-		GameObject particles = Make("Particles", null, false);
+		GameObject particles = Make("Particles", canvas, false);
 		script.particlesys = particles.AddComponent<ParticleSystem>();
 		particles.AddComponent<ParticleSystemRenderer>();
 	}
