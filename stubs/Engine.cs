@@ -86,11 +86,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (Component component in components.ToArray())
-			{
-				MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (method != null)
-					method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new object[] { value }, null);
-			}
+				Engine.Call(component, methodName, value);
 		}
 
 		public static GameObject Find(string name)
@@ -276,16 +272,21 @@ namespace UnityEngine
 			// What an earlier script of the frame disabled, hid or unloaded is skipped.
 			if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy || !objects.Contains(behaviour.gameObject))
 				return;
-			MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
 			try
 			{
-				if (method != null)
-					method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+				Call(behaviour, methodName, null);
 			}
 			catch (Exception e)
 			{
 				Console.WriteLine(e);
 			}
+		}
+
+		internal static void Call(Component component, string methodName, object value)
+		{
+			MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method != null)
+				method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new object[] { value }, null);
 		}
 	}
 }
