@@ -178,7 +178,7 @@ public static class Host
 		movement.verticalSpeed = 6;
 		movement.sprintSpeed = 12;
 		movement.jumpHeigt = 10;
-		movement.gravity = .5f;
+		movement.gravity = 25;
 		movement.maxFallSpeed = 30;
 		movement.wallRunTime = 1.5f;
 		movement.wallRunCoolDown = 1;

@@ -30,16 +30,8 @@ public class Block
 		this.index = index;
 		this.isTransparent = isTransparent;
 		this.name = name;
-		// Each construction appends the current static fields to the shared list.
-		blocks.Add (air);
-		blocks.Add (brick);
-		blocks.Add (cobble);
-		blocks.Add (sandbrick);
-		blocks.Add (glass);
-		blocks.Add (stonebrick);
-		blocks.Add (sand);
-		blocks.Add (wood);
-		blocks.Add (stone);
+		// Each block adds itself to the shared list once, in index order.
+		blocks.Add (this);
 	}
 
 

@@ -78,7 +78,7 @@ public class PlayerMovment : MonoBehaviour
 		else 
 		{
 			if (gravityEnabled)
-				gravityValue -= gravity;
+				gravityValue -= gravity * Time.deltaTime;
 			charCon.slopeLimit = 45;
 			charCon.stepOffset = .1f;
 		}

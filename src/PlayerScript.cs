@@ -311,7 +311,8 @@ public class PlayerScript : MonoBehaviour
 					// block.
 					if (fillMode == false && breaktimer == 0)
 						blockhit = bbCast(2);
-				}else{
+				}
+				if (Input.GetMouseButtonDown(0)){
 					corner1 = bbCast(1);
 				}
 			}

@@ -191,6 +191,8 @@ public class WorldSerializer
 	public static IEnumerator LoadMap(string mapName)
 	{
 		byte[] chunkInfo = FileToChunkInfo(Application.persistentDataPath + "/Maps", mapName);
+		if (chunkInfo == null)
+			yield break;
 		
 		// k starts at 3, so k+1..k+3 point at the first chunk triple at byte 4.
 		int k = 3;

@@ -96,8 +96,15 @@ public class GameTests
 		Play();
 		Run("axis Vertical 1", "frames 25", "axis Vertical 0", "frames 1");
 		Assert.Equal(new Vector3(10, 5, 13), GameObject.Find("Player").transform.position);
-		Run("button Jump down", "frames 5", "button Jump up");
-		Assert.True(GameObject.Find("Player").transform.position.y > 5.5f);
+		Run("button Jump down", "frames 10", "button Jump up");
+		float height = GameObject.Find("Player").transform.position.y;
+		Assert.True(height > 5.5f);
+
+		// The same 0.2 s of jump at twice the frame rate rises as high.
+		Run("frames 100");
+		Time.deltaTime = .01f;
+		Run("button Jump down", "frames 20", "button Jump up");
+		Assert.InRange(GameObject.Find("Player").transform.position.y, height - .1f, height + .1f);
 	}
 
 	[Fact]
@@ -194,6 +201,12 @@ public class GameTests
 		Assert.Equal("100", Label("Text1"));
 		Run("key M", "look 45 -10", "click 0 down", "frames 1", "click 0 up", "frames 3");
 		Assert.Equal("Sand", BlockAt(9, 3, 11));
+
+		// Dragged from the block pressed to the block released, it clears the box between them.
+		Run("key M", "look 45 -10", "click 0 down", "frames 2", "look 30 -30", "frames 2", "click 0 up", "frames 3");
+		Assert.Equal("Air", BlockAt(9, 3, 11));
+		Assert.Equal("Air", BlockAt(8, 3, 12));
+		Assert.Equal("Sand", BlockAt(7, 3, 12));
 	}
 
 	[Fact]
@@ -338,6 +351,9 @@ public class GameTests
 	public void SaveAndLoadWindow()
 	{
 		Play("0,0,0,2,1,0,0,0,0");
+		// Loading before any save finds no map and closes the window.
+		Run("key O", "frames 1", "mouse 50 580", "click 0 down", "frames 1", "click 0 up", "frames 1");
+		Assert.Equal(PlayerGUI.GuiState.None, PlayerGUI.currentGuiState);
 		Run("key I", "frames 1");
 		Assert.Equal(PlayerGUI.GuiState.Save, PlayerGUI.currentGuiState);
 		Run("mouse 50 580", "click 0 down", "frames 1", "click 0 up", "frames 1");
