@@ -87,8 +87,7 @@ public class PlayerScript : MonoBehaviour
 		if (!PlayerPrefs.HasKey("Chunks")) 
 			PlayerPrefs.SetInt("Chunks",4);
 		// A saved map comes back when the game starts.
-		if (Directory.Exists(Application.persistentDataPath+"/Maps/TheMap"))
-			StartCoroutine(WorldSerializer.LoadMap("TheMap"));
+		StartCoroutine(WorldSerializer.LoadMap("TheMap"));
 		selectBlock (1);
 	}
 

@@ -356,7 +356,7 @@ public class GameTests
 		Assert.Equal(PlayerGUI.GuiState.None, PlayerGUI.currentGuiState);
 		Run("key I", "frames 1");
 		Assert.Equal(PlayerGUI.GuiState.Save, PlayerGUI.currentGuiState);
-		Run("mouse 50 580", "click 0 down", "frames 1", "click 0 up", "frames 1");
+		Run("click 0 down", "frames 1", "click 0 up", "frames 1");
 		Assert.Equal(PlayerGUI.GuiState.None, PlayerGUI.currentGuiState);
 		Assert.True(File.Exists(dir + "/Maps/TheMap/chunk_info.sav"));
 
