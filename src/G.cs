@@ -34,7 +34,7 @@ public class G : MonoBehaviour {
 		// Writes exactly fields 0 to 8; g.txt must have at least nine fields.
 		for(int i = 0; i <= 8; i++)
 		{
-			fill += gFile[i].ToString();
+			fill += gFile[i];
 			if (i != 8)
 			{
 				fill+= ",";
@@ -98,7 +98,7 @@ public class G : MonoBehaviour {
 		}
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
+			new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
 		}
 	}
 	public void breakUpgrade(int cost)
@@ -111,7 +111,7 @@ public class G : MonoBehaviour {
 		}
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
+			new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
 		}
 	}
 	public void jumpUpgrade(int cost)
@@ -124,7 +124,7 @@ public class G : MonoBehaviour {
 		}
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
+			new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
 		}
 	}
 	public void unlimitedUpgrade(int cost)
@@ -137,7 +137,7 @@ public class G : MonoBehaviour {
 		}
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
+			new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
 		}
 	}
 	
@@ -158,18 +158,18 @@ public class G : MonoBehaviour {
 		GetComponent<GameUI>().UpdateCoinText();
 	}
 	
-	public void AddScore(int coins)
+	public void AddScore(int score)
 	{
-		int oldCoins = int.Parse(gFile[7]);
-		oldCoins = oldCoins + coins;
-		gFile[7] = oldCoins.ToString();
+		int oldScore = int.Parse(gFile[7]);
+		oldScore = oldScore + score;
+		gFile[7] = oldScore.ToString();
 		Save ();
 	}
-	public void RemoveScore(int coins)
+	public void RemoveScore(int score)
 	{
-		int oldCoins = int.Parse(gFile[7]);
-		oldCoins = oldCoins - coins;
-		gFile[7] = oldCoins.ToString();
+		int oldScore = int.Parse(gFile[7]);
+		oldScore = oldScore - score;
+		gFile[7] = oldScore.ToString();
 		Save ();
 	}
 	
@@ -183,7 +183,7 @@ public class G : MonoBehaviour {
 		
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
+			new MobileNativeMessage("Not Enough Coins", "You don't have enough coins to do this. Go through the portal next to the tree to get coins!");
 		}
 	}
 	
@@ -200,7 +200,7 @@ public class G : MonoBehaviour {
 		}
 		else
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("Not Enough Score", "You need to have at least (" + min.ToString () + ") Score to convert to coins!");
+			new MobileNativeMessage("Not Enough Score", "You need to have at least (" + min.ToString () + ") Score to convert to coins!");
 		}
 	}
 		
