@@ -32,18 +32,18 @@ public class InventoryManager : MonoBehaviour {
 	
 	public int InventoryAmount()
 	{
-		int i = 0;
-		for (int u = 1; u <= 8; u++)
+		int amount = 0;
+		for (int i = 1; i <= 8; i++)
 		{
-			i += int.Parse (invFile[u]);
+			amount += int.Parse (invFile[i]);
 		}
-		return i;
+		return amount;
 	}
 	
 	public void AddBlock(int bType, int amount)
 	{
 		int oldAmount = int.Parse(invFile[bType]);
-		invFile[bType] = (oldAmount+=amount).ToString();
+		invFile[bType] = (oldAmount + amount).ToString();
 		Save ();
 		GetComponent<GameUI>().UpdateTextInventory();
 	}
@@ -51,7 +51,7 @@ public class InventoryManager : MonoBehaviour {
 	public void RemoveBlock(int bType, int amount)
 	{
 		int oldAmount = int.Parse(invFile[bType]);
-		invFile[bType] = (oldAmount-=amount).ToString();
+		invFile[bType] = (oldAmount - amount).ToString();
 		Save();
 		GetComponent<GameUI>().UpdateTextInventory();
 	}
@@ -100,37 +100,37 @@ public class InventoryManager : MonoBehaviour {
 		}
 	}
 	
-	public string BlockString(int Name)
+	public string BlockString(int index)
 	{
-		if (Name == 1)
+		if (index == 1)
 		{
 			return "Grass";
 		}
-		else if (Name == 2)
+		else if (index == 2)
 		{
 			return "Cobble";
 		}
-		else if (Name == 3)
+		else if (index == 3)
 		{
 			return "Sand Brick";
 		}
-		else if (Name == 4)
+		else if (index == 4)
 		{
 			return "Wood";
 		}
-		else if (Name == 5)
+		else if (index == 5)
 		{
 			return "Stones";
 		}
-		else if (Name == 6)
+		else if (index == 6)
 		{
 			return "Glass";
 		}
-		else if (Name == 7)
+		else if (index == 7)
 		{
 			return "Brick";
 		}
-		else if (Name == 8)
+		else if (index == 8)
 		{
 			return "Stone";
 		}
@@ -147,7 +147,7 @@ public class InventoryManager : MonoBehaviour {
 		string fill = string.Empty;
 		for(int i = 0; i <= 8; i++)
 		{
-			fill += invFile[i].ToString();
+			fill += invFile[i];
 			if (i != 8)
 			{
 				fill+= ",";
