@@ -103,18 +103,14 @@ public class GameUI : MonoBehaviour {
 		{
 			for(int i = 1; i <= 4; i++)
 			{
-				GameObject th = GameObject.Find("Text" + i.ToString ());
-				Text wat = th.GetComponent<Text>();
-				wat.text = GetComponent<InventoryManager>().GetBlockAmount(i).ToString();
+				GameObject.Find("Text" + i).GetComponent<Text>().text = GetComponent<InventoryManager>().GetBlockAmount(i).ToString();
 			}
 		}
 		else
 		{
 			for(int i = 5; i <= 8; i++)
 			{
-				GameObject th = GameObject.Find("Text" + i.ToString ());
-				Text wat = th.GetComponent<Text>();
-				wat.text = GetComponent<InventoryManager>().GetBlockAmount(i).ToString();
+				GameObject.Find("Text" + i).GetComponent<Text>().text = GetComponent<InventoryManager>().GetBlockAmount(i).ToString();
 			}
 		}
 		UpdateCoinText();
@@ -127,7 +123,7 @@ public class GameUI : MonoBehaviour {
 			inv2.SetActive (true);
 			invpage = 2;
 			change.GetComponent<Image>().sprite = left;
-			GetComponent<GameUI>().UpdateTextInventory();
+			UpdateTextInventory();
 		}
 		else
 		{
@@ -135,7 +131,7 @@ public class GameUI : MonoBehaviour {
 			inv2.SetActive (false);
 			invpage = 1;
 			change.GetComponent<Image>().sprite = right;
-			GetComponent<GameUI>().UpdateTextInventory();
+			UpdateTextInventory();
 		}
 	}
 }
