@@ -34,7 +34,7 @@ public class PlayerMovment : MonoBehaviour
 	float currentCamRotation;
 	
 	/// <summary>
-	/// Unused in the shown code; jumping only checks isGrounded.
+	/// Unused; jumping only checks isGrounded.
 	/// </summary>
 	int maxJumps = 1;
 	bool gravityEnabled = true;

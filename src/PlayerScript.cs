@@ -79,8 +79,7 @@ public class PlayerScript : MonoBehaviour
 
 		}else
 		{
-			FileStream fs2 = new FileStream(Application.persistentDataPath+"/pos.txt", FileMode.CreateNew);
-			fs2.Close();
+			new FileStream(Application.persistentDataPath+"/pos.txt", FileMode.CreateNew).Close();
 			File.AppendAllText(Application.persistentDataPath+"/pos.txt","10,20,10");
 			pPos = "10,20,10";
 		}
