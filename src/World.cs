@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class World : MonoBehaviour 
 {
-	private static int cS = 16;
+	private static int chunkSize = 16;
 
 	/// <summary>
 	/// Static copy of the prefab so static methods can instantiate chunks; only the first World to
@@ -34,10 +34,9 @@ public class World : MonoBehaviour
 	/// </summary>
 	public static Chunk GetChunk(Vector3 pos)
 	{
-		float cs = cS;
-		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / cs) * cs, 
-	                           	   Mathf.FloorToInt(pos.y / cs) * cs, 
-		                           Mathf.FloorToInt(pos.z / cs) * cs);
+		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / chunkSize) * chunkSize, 
+	                           	   Mathf.FloorToInt(pos.y / chunkSize) * chunkSize, 
+		                           Mathf.FloorToInt(pos.z / chunkSize) * chunkSize);
 
 		for(int i = 0; i < chunks.Count; i++)
 		{
@@ -52,10 +51,9 @@ public class World : MonoBehaviour
 
 	public static Vector3 GetChunkPos(Vector3 pos)
 	{
-		float cs = cS;
-		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / cs) * cs, 
-		                           Mathf.FloorToInt(pos.y / cs) * cs, 
-		                           Mathf.FloorToInt(pos.z / cs) * cs);
+		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / chunkSize) * chunkSize, 
+		                           Mathf.FloorToInt(pos.y / chunkSize) * chunkSize, 
+		                           Mathf.FloorToInt(pos.z / chunkSize) * chunkSize);
 		return cPos;
 	}
 
@@ -225,10 +223,9 @@ public class World : MonoBehaviour
 
 	public static void CreateChunk(Vector3 pos)
 	{
-		float cs = cS;
-		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / cs) * cs, 
-		                           Mathf.FloorToInt(pos.y / cs) * cs, 
-		                           Mathf.FloorToInt(pos.z / cs) * cs);
+		Vector3 cPos = new Vector3(Mathf.FloorToInt(pos.x / chunkSize) * chunkSize, 
+		                           Mathf.FloorToInt(pos.y / chunkSize) * chunkSize, 
+		                           Mathf.FloorToInt(pos.z / chunkSize) * chunkSize);
 	
 		Object.Instantiate(chunkFab, cPos, Quaternion.identity);
 	}

@@ -61,7 +61,7 @@ public class WorldSerializer
 			Directory.CreateDirectory(path + "/" + name);
 		}
 		
-		FileStream fileStream = new FileStream(path + "/" + name + "/" + "chunk_" + index + ".sav", FileMode.Create);
+		FileStream fileStream = new FileStream(path + "/" + name + "/chunk_" + index + ".sav", FileMode.Create);
 		
 		// Block data is compressed on write and decompressed by FileToByte, but chunk_info is
 		// stored raw.
@@ -82,7 +82,7 @@ public class WorldSerializer
 			return null;
 		}
 
-		FileStream fileStream = new FileStream(path + "/" + name + "/" + "chunk_" + index + ".sav", FileMode.Open);
+		FileStream fileStream = new FileStream(path + "/" + name + "/chunk_" + index + ".sav", FileMode.Open);
 		
 		byte[] b = new byte[fileStream.Length];
 
@@ -158,7 +158,7 @@ public class WorldSerializer
 			Directory.CreateDirectory(path + "/" + name);
 		}
 		
-		FileStream fileStream = new FileStream(path + "/" + name + "/" + "chunk_info" + ".sav", FileMode.Create);
+		FileStream fileStream = new FileStream(path + "/" + name + "/chunk_info.sav", FileMode.Create);
 		
 		fileStream.Write(b, 0, b.Length);
 		
@@ -172,7 +172,7 @@ public class WorldSerializer
 			return null;
 		}
 		
-		FileStream fileStream = new FileStream(path + "/" + name + "/" + "chunk_info" + ".sav", FileMode.Open);
+		FileStream fileStream = new FileStream(path + "/" + name + "/chunk_info.sav", FileMode.Open);
 		
 		byte[] b = new byte[fileStream.Length];
 		
@@ -197,16 +197,16 @@ public class WorldSerializer
 		// k starts at 3, so k+1..k+3 point at the first chunk triple at byte 4.
 		int k = 3;
 		
-		float minX = chunkInfo[1];
-		float minY = chunkInfo[2];
-		float minZ = chunkInfo[3];
+		float offsetX = chunkInfo[1];
+		float offsetY = chunkInfo[2];
+		float offsetZ = chunkInfo[3];
 		
 		for(int i = 0; i < chunkInfo[0]; i++)
 		{
 			// Example: grid byte 0 with offset 16 gives position -16, the inverse of GetChunkInfo.
-			Vector3 currentPos = new Vector3(chunkInfo[k + 1] * Chunk.chunkSize - minX, 
-			                                 chunkInfo[k + 2] * Chunk.chunkSize - minY, 
-			                                 chunkInfo[k + 3] * Chunk.chunkSize - minZ);
+			Vector3 currentPos = new Vector3(chunkInfo[k + 1] * Chunk.chunkSize - offsetX, 
+			                                 chunkInfo[k + 2] * Chunk.chunkSize - offsetY, 
+			                                 chunkInfo[k + 3] * Chunk.chunkSize - offsetZ);
 		
 			if(World.GetChunk(currentPos) == null)
 			{
